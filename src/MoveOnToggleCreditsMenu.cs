@@ -1,0 +1,15 @@
+using UnityEngine;
+
+public class MoveOnToggleCreditsMenu : MonoBehaviour {
+
+	public Vector3 delta;
+	
+	/// <summary>
+	/// Moves by delta on each toggle; the layout must supply the opposite shift to return.
+	/// </summary>
+	void Start () {
+		Eventz.OnToggleCreditsMenu.Observer += () => {
+			transform.position = transform.position + delta;
+		};
+	}
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// No behaviour yet.
+/// </summary>
+public class RandomizeParticleSystem : MonoBehaviour
+{
+}
