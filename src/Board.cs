@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using PathologicalGames;
 using UnityEngine;
 using DG.Tweening;
 
@@ -92,7 +91,7 @@ public class Board {
 		dotsGrid = (int[,]) emptyGrid.Clone ();
 
 		// Walls among the pushers get no dot and no placeholder.
-		pushers.ForEach (ga => { if(!ga.isWall){ dotsGrid[ga.x, ga.y] = ga.type; placeholdersGrid[ga.x, ga.y] = 1; } });
+		pushers.ForEach (ga => { if(!ga.isWall){ dotsGrid[(int)ga.x, (int)ga.y] = ga.type; placeholdersGrid[(int)ga.x, (int)ga.y] = 1; } });
 		colorChangers.ForEach (ga => {ga.colorChangeUsed = false;});
 		wormholes.ForEach (ga => {ga.wormholeUsed = false;});
 	}

@@ -3,7 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.SceneManagement;
-using Eventz;
+using static Eventz;
 using Vectrosity;
 
 public class GameManager : MonoBehaviour {

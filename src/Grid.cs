@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using Eventz;
+using static Eventz;
 using UnityEngine;
 
 /// <summary>

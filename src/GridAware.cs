@@ -1,5 +1,5 @@
 using UnityEngine;
-using Eventz;
+using static Eventz;
 using System;
 
 /// <summary>

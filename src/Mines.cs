@@ -43,7 +43,7 @@ public class Mines {
 	/// stripped first, so no value may depend on them. Lists use '/' between entries and ',' inside
 	/// one, e.g. "1,2/3,4" gives two walls.
 	/// </summary>
-	public static MineConfig ExtractConfig(string line, int levelNumber) {
+	public static MineConfig ExtractConfig(string line, int levelNumber = 0) {
 		string[] sa = line.Replace(" ", string.Empty).Split(';');
 		
 		MineConfig mc = new MineConfig();

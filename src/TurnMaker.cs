@@ -370,8 +370,8 @@ public class TurnMaker : MonoBehaviour
                 dots [(int)board.wormholes [0].x, (int)board.wormholes [0].y] = i1;
                 dots [(int)board.wormholes [1].x, (int)board.wormholes [1].y] = i0;
 
-                if (i0 > 0) board.wormholes [0].wormholeUsed = true;
-                if (i1 > 0) board.wormholes [1].wormholeUsed = true;
+                if (i0 > -1) board.wormholes [0].wormholeUsed = true;
+                if (i1 > -1) board.wormholes [1].wormholeUsed = true;
             }
 
             // first, kill the dot in blackhole

@@ -1,5 +1,5 @@
 using UnityEngine;
-using Eventz;
+using static Eventz;
 using UnityEngine.EventSystems;
 using DG.Tweening;
 

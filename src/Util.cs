@@ -2,13 +2,13 @@ using UnityEngine;
 using System.Collections.Generic;
 using System;
 
-public class Util
+public static class Util
 {
     /// <summary>
     /// The upper bound of the int Random.Range is exclusive, so any index 0..Count-1 can be picked.
     /// An empty list throws.
     /// </summary>
-    public static T PickRandom<T>(List<T> source)
+    public static T PickRandom<T>(this List<T> source)
     {
         return source[UnityEngine.Random.Range(0, source.Count)];
     }

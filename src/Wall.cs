@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using UnityEngine.EventSystems;
-using Eventz;
+using static Eventz;
 using DG.Tweening;
 
 public class Wall : MonoBehaviour, IPointerDownHandler

@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using DG.Tweening;
-using Eventz;
+using static Eventz;
 
 public class WallTopping : MonoBehaviour
 {

@@ -1,6 +1,6 @@
 using UnityEngine;
 using DG.Tweening;
-using Eventz;
+using static Eventz;
 
 public class WormholeSprite : MonoBehaviour {
 	public Transform toScale;
