@@ -58,6 +58,8 @@ namespace UnityEngine {
 		}
 
 		public GameObject gameObject => this;
+
+		public static GameObject Find(string name) => Engine.objects.FirstOrDefault(go => go.name == name && go.activeInHierarchy);
 		public bool activeSelf => active;
 		public bool activeInHierarchy => active && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
 
@@ -238,6 +240,8 @@ namespace UnityEngine {
 		static readonly Dictionary<int, Action> scenes = new Dictionary<int, Action>();
 		static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
 		static int pendingScene = -1;
+
+		public static IEnumerable<GameObject> Objects => objects.ToList();
 
 		public static void RegisterScene(int buildIndex, Action build) => scenes[buildIndex] = build;
 
