@@ -53,6 +53,7 @@ static class EditorScene {
 		ConnectedToggle connected = Button<ConnectedToggle>("Connected", 8, 14);
 		connected.toggleSprite = connected.gameObject.AddComponent<ToogleSprite>();
 		connected.toggleSprite.rndr = connected.gameObject.Sprite();
+		connected.toggleSprite.onSprite = new Sprite { name = "on" };
 		Button<ShiftRightButton>("ShiftRight", -8, -13).right = true;
 		Button<ShiftRightButton>("ShiftLeft", -4, -13).left = true;
 		Button<ShiftRightButton>("ShiftUp", 0, -13).up = true;

@@ -30,6 +30,7 @@ static class GameScene {
 		bm.levelExporter = new GameObject("LevelExporter").AddComponent<LevelExporter>();
 		bm.levelExporter.input = Kit.Make("ExportText", null, 0, -30).AddComponent<InputField>();
 		bm.autoPlay = new GameObject("AutoPlay").AddComponent<AutoPlay>();
+		bm.autoPlay.on = true;
 		bm.difficultyCalculator = new GameObject("DifficultyCalculator").AddComponent<DifficultyCalculator>();
 		bm.difficultyCalculator.log = Kit.Make("DifficultyLog", null, 0, 0);
 		bm.difficultyCalculator.log.AddComponent<Text>();
@@ -237,24 +238,24 @@ static class GameScene {
 		menu.Tappable<IngameMenuToggle>(3, 2);
 		MenuItem<HomeButton>("Home", "HOME", 2, 14, 0.1f);
 		MenuItem<TriggerSettingsMenu>("Settings", "SETTINGS", 5.5f, 14, 0.15f).loadingScreen = loading;
-		ToggleItem<AudioToggle>("Audio", "AUDIO", 3, 18);
-		ToggleItem<MusicToggle>("Music", "MUSIC", 7, 18);
-		ToggleItem<ColorBlindToggle>("ColorBlind", "COLOR_BLIND", 3, 20);
-		ToggleItem<ScreenShakeToggle>("ScreenShake", "SCREEN_SHAKE", 7, 20);
-		MenuItem<TriggerBackToMainMenu>("Back", "BACK", 5, 22, 0.2f).loadingScreen = loading;
+		ToggleItem<AudioToggle>("Audio", "AUDIO", 3, 22);
+		ToggleItem<MusicToggle>("Music", "MUSIC", 7, 22);
+		ToggleItem<ColorBlindToggle>("ColorBlind", "COLOR_BLIND", 3, 24);
+		ToggleItem<ScreenShakeToggle>("ScreenShake", "SCREEN_SHAKE", 7, 24);
+		MenuItem<TriggerBackToMainMenu>("Back", "BACK", 5, 26, 0.2f).loadingScreen = loading;
 	}
 
 	static void ToggleItem<T>(string name, string key, float x, float y) where T : Component {
-		ToogleSprite toggle = MenuItem<ToogleSprite>(name, key, x, y, 0.2f);
-		toggle.rndr = Kit.Make(name + "Icon", toggle.transform, -2, 0).Sprite();
-		toggle.gameObject.AddComponent<T>();
+		IngameMenuItem item = Kit.Toggle<T>(name, null, x, y, key).AddComponent<IngameMenuItem>();
+		item.deltaY = 12;
+		item.delay = 0.2f;
 	}
 
 	/// <summary>An in-game menu item: hidden above the screen until the menu opens; the settings menu moves it down.</summary>
 	static T MenuItem<T>(string name, string key, float x, float y, float delay) where T : Component {
 		GameObject go = Kit.Label(name, null, x, y, key);
 		IngameMenuItem item = go.AddComponent<IngameMenuItem>();
-		item.deltaY = 6;
+		item.deltaY = 12;
 		item.delay = delay;
 		return go.Tappable<T>(3, 1.5f);
 	}

@@ -116,7 +116,7 @@ public static class Host {
 			Renderer rndr = go.GetComponent<MeshRenderer>();
 			if (string.IsNullOrEmpty(text) || (rndr && (!rndr.enabled || rndr.material.color.a < 0.05f)) || !OnScreen(go.transform.position)) continue;
 			ToogleSprite toggle = go.GetComponent<ToogleSprite>();
-			if (toggle) text += " [" + toggle.rndr.sprite.name + "]";
+			if (toggle) text += toggle.rndr.sprite == toggle.onSprite ? " [on]" : " [off]";
 			texts.Add((go.transform.position, go.name, text.Replace("\n", " / ").Replace("\r", "")));
 		}
 		foreach (var t in texts.OrderByDescending(t => Math.Round(t.at.y, 1)).ThenBy(t => t.at.x)) sb.AppendLine("  " + t.name + ": " + t.text);

@@ -143,13 +143,14 @@ static class Kit {
 	}
 
 	/// <summary>A setting toggle: its own sprite flips, the component flips the setting.</summary>
-	public static void Toggle<T>(string name, Transform parent, float x, float y, string key) where T : Component {
+	public static GameObject Toggle<T>(string name, Transform parent, float x, float y, string key) where T : Component {
 		GameObject go = Label(name, parent, x, y, key);
 		ToogleSprite sprite = go.Tappable<ToogleSprite>(4, 1.5f);
 		sprite.rndr = Make(name + "Icon", go.transform, -3, 0).Sprite();
 		sprite.onSprite = new Sprite { name = "on" };
 		sprite.offSprite = new Sprite { name = "off" };
 		go.AddComponent<T>();
+		return go;
 	}
 
 	public static GameObject AchievementManager() {

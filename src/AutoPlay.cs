@@ -6,14 +6,9 @@ using
 public class AutoPlay : MonoBehaviour {
 
 	public Board board;
-	private bool on;
+	// Set in the scene; the keys do nothing while it is off.
+	public bool on;
 	private bool played;
-
-	void Start(){
-		// Starts off and nothing shown sets it to true, so the keys do nothing unless on is
-		// changed elsewhere.
-		on = false;
-	}
 
 	void Update() {
 

@@ -130,6 +130,7 @@ public class BoardInstantiator : MonoBehaviour
 		// The border markers are moved under the board so they follow it.
 		border1.parent = parent;
 		border2.parent = parent;
+		StartCoroutine(AnimateBorder(board, grid));
 	}
 
 	/// <summary>
