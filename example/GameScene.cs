@@ -232,12 +232,16 @@ static class GameScene {
 		hintButton.iconRndr = Kit.Make("HintIcon", hint.transform, 0, 1).Sprite();
 		hintButton.text = Kit.Make("HintCount", hint.transform, 1.5f, 0).Text();
 		hint.AddComponent<HintText>().text = hintButton.text;
-		new GameObject("Hud").AddComponent<ToggleOnGameOver>().goToDisable = reset;
+		ToggleOnGameOver gameOver = new GameObject("Hud").AddComponent<ToggleOnGameOver>();
+		gameOver.goToDisable = reset;
 
 		GameObject menu = Kit.Label("Menu", null, 7, 15, "MENU");
 		menu.Tappable<IngameMenuToggle>(3, 2);
 		MenuItem<HomeButton>("Home", "HOME", 2, 14, 0.1f);
-		MenuItem<TriggerSettingsMenu>("Settings", "SETTINGS", 5.5f, 14, 0.15f).loadingScreen = loading;
+		MenuItem<TriggerSettingsMenu>("Settings", "SETTINGS", 5, 14, 0.15f).loadingScreen = loading;
+		Button restart = MenuItem<Button>("Restart", "RESTART", 8, 14, 0.2f);
+		restart.onClick.AddListener(gm.Restart);
+		gameOver.btnToDisable = restart;
 		ToggleItem<AudioToggle>("Audio", "AUDIO", 3, 22);
 		ToggleItem<MusicToggle>("Music", "MUSIC", 7, 22);
 		ToggleItem<ColorBlindToggle>("ColorBlind", "COLOR_BLIND", 3, 24);

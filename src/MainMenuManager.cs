@@ -22,6 +22,7 @@ public class MainMenuManager : MonoBehaviour {
 
 		GameManager.gameRunning = false;
 		GameManager.tutorialMode = false;
+		GameManager.calculateDifficulty = false;
 
 		Application.targetFrameRate = 60;
 	}

@@ -1,5 +1,5 @@
 // Stand-in for Unity's platform services (Input, Application, SystemInfo, Resources, WWW,
-// SceneManager, Social): input is set by the host each frame, files and HTTP are real, the
+// SceneManager, Social) and UI components: input is set by the host each frame, files and HTTP are real, the
 // social platform signs a local user in and records what is reported.
 using System;
 using System.Collections.Generic;
@@ -190,7 +190,23 @@ namespace UnityEngine.UI {
 		public string text = "";
 	}
 
-	public class Button : Behaviour {
+	/// <summary>Clicked through the EventSystem like any pointer handler; calls its listeners while interactable.</summary>
+	public class Button : Behaviour, UnityEngine.EventSystems.IPointerClickHandler {
 		public bool interactable = true;
+		public UnityEngine.Events.UnityEvent onClick = new UnityEngine.Events.UnityEvent();
+
+		public void OnPointerClick(UnityEngine.EventSystems.PointerEventData eventData) {
+			if (interactable) onClick.Invoke();
+		}
+	}
+}
+
+namespace UnityEngine.Events {
+	public delegate void UnityAction();
+
+	public class UnityEvent {
+		readonly List<UnityAction> listeners = new List<UnityAction>();
+		public void AddListener(UnityAction call) => listeners.Add(call);
+		public void Invoke() => listeners.ForEach(l => l());
 	}
 }
