@@ -57,9 +57,9 @@ public class LevelEditorManager : MonoBehaviour {
 		if (level != null) {
 			solution = Serializer.Load<string> (Application.persistentDataPath + "/leveleditor-solution");
 			if (solution != null && solution != string.Empty) {
-				// The last two characters of the saved level text are replaced by the stored
-				// solution, so the solution overrides the trailing empty field.
-				level = level.Substring (0, level.Length - 2) + solution;
+				// The saved level's last three fields (stones, scores, solutions) are replaced by the
+				// stored solution, which holds the stones with their scores and solutions.
+				level = WithSolution (level);
 			}
 
 			levelInput.text = level;
@@ -225,6 +225,14 @@ public class LevelEditorManager : MonoBehaviour {
 		}
 	}
 
+	/// <summary>
+	/// The level's fields before its stones, scores and solutions, followed by the stored solution,
+	/// which holds the stones with their scores and solutions.
+	/// </summary>
+	static string WithSolution (string level) {
+		return string.Join (";", level.Split (';'), 0, 23) + ";" + solution;
+	}
+
 	public static void DeleteButtonSelected () {
 		delete = !delete;
 	}
@@ -255,9 +263,9 @@ public class LevelEditorManager : MonoBehaviour {
 		connected = !connected;
 
 		string level = ExtractLevelString ();
-		// The same two character swap as on load attaches the stored solution.
+		// The same swap of the last three fields as on load attaches the stored solution.
 		if (solution != null && solution != string.Empty) {
-			level = level.Substring (0, level.Length - 2) + solution;
+			level = WithSolution (level);
 		}
 		_.levelInput.text = level;
 		config = Mines.ExtractConfig (level);
@@ -369,7 +377,7 @@ public class LevelEditorManager : MonoBehaviour {
 		string levelString = ExtractLevelString ();
 		level = levelString;
 		if (solution != null && solution != string.Empty) {
-			levelString = levelString.Substring (0, levelString.Length - 2) + solution;
+			levelString = WithSolution (levelString);
 		}
 		_.levelInput.text = levelString;
 		config = Mines.ExtractConfig (levelString);
@@ -385,7 +393,7 @@ public class LevelEditorManager : MonoBehaviour {
 		string levelString = ExtractLevelString ();
 		level = levelString;
 		if (solution != null && solution != string.Empty) {
-			levelString = levelString.Substring (0, levelString.Length - 2) + solution;
+			levelString = WithSolution (levelString);
 		}
 		_.levelInput.text = levelString;
 		config = Mines.ExtractConfig (levelString);

@@ -23,6 +23,7 @@ public class MainMenuManager : MonoBehaviour {
 		GameManager.gameRunning = false;
 		GameManager.tutorialMode = false;
 		GameManager.calculateDifficulty = false;
+		LevelEditorManager.export = false;
 
 		Application.targetFrameRate = 60;
 	}
