@@ -226,6 +226,7 @@ static class GameScene {
 		gm.undoButton = undo;
 		GameObject reset = Kit.Label("Reset", null, -2, -15, "RESET");
 		reset.Tappable<Undo>(3, 2).reset = true;
+		reset.AddComponent<FadeOutWhenWon>();
 
 		GameObject hint = Kit.Label("Hint", null, 3, -15, "HINT");
 		HintButton hintButton = hint.Tappable<HintButton>(3, 2);
@@ -238,7 +239,7 @@ static class GameScene {
 		GameObject menu = Kit.Label("Menu", null, 7, 15, "MENU");
 		menu.Tappable<IngameMenuToggle>(3, 2);
 		MenuItem<HomeButton>("Home", "HOME", 2, 14, 0.1f);
-		MenuItem<TriggerSettingsMenu>("Settings", "SETTINGS", 5, 14, 0.15f).loadingScreen = loading;
+		MenuItem<TriggerSettingsMenu>("Settings", "SETTINGS", 5, 14, 0.15f);
 		Button restart = MenuItem<Button>("Restart", "RESTART", 8, 14, 0.2f);
 		restart.onClick.AddListener(gm.Restart);
 		gameOver.btnToDisable = restart;

@@ -51,6 +51,7 @@ static class Kit {
 	public static T Button<T>(string name, Transform parent, float x, float y, string key) where T : Component {
 		GameObject go = Label(name, parent, x, y, key);
 		go.AddComponent<PlayMenuButtonSound>().onPointerDown = true;
+		go.AddComponent<ButtonText>().texts = new List<TextMesh> { go.GetComponent<TextMesh>() };
 		return go.Tappable<T>(4, 1.5f);
 	}
 
@@ -106,6 +107,7 @@ static class Kit {
 		screen.outDelay = 0.1f;
 		screen.fadable = go.AddComponent<Fadable>();
 		screen.fadable.rndrs = new List<Renderer> { Make("LoadingBackground", go.transform).Sprite() };
+		screen.fadable.rndrs[0].gameObject.AddComponent<DefaultColor>().color = Color.black;
 		screen.indicator = Make("LoadingSpinner", go.transform);
 		screen.indicator.AddComponent<Fadable>().rndrs = new List<Renderer> { screen.indicator.Sprite() };
 		screen.indicator.AddComponent<Rotating>().degreePerSecond = 180;

@@ -32,7 +32,7 @@ static class MainMenuScene {
 
 		Logo(mainMenu.transform);
 		Kit.Button<TriggerOnToggleLevelsMenu>("Levels", mainMenu.transform, 0, 2, "PLAY");
-		Kit.Button<TriggerSettingsMenu>("Settings", mainMenu.transform, 0, -1, "SETTINGS").loadingScreen = loading;
+		Kit.Button<TriggerSettingsMenu>("Settings", mainMenu.transform, 0, -1, "SETTINGS");
 		Kit.Button<TriggerCreditsMenu>("Credits", mainMenu.transform, 0, -4, "CREDITS").loadingScreen = loading;
 		Kit.Button<LoadEditorButton>("Editor", mainMenu.transform, 0, -7, "EDITOR");
 		Kit.Button<GameCenterButton>("Achievements", mainMenu.transform, 0, -10, "ACHIEVEMENTS");

@@ -212,7 +212,6 @@ namespace UnityEngine {
 		public static float deltaTime => 1f / 60f;
 		public static float time => (float)Engine.time;
 		public static float realtimeSinceStartup => (float)Engine.clock.Elapsed.TotalSeconds;
-		public static int frameCount => Engine.frameCount;
 	}
 
 	public static class Debug {

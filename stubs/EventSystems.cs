@@ -21,7 +21,6 @@ namespace UnityEngine.EventSystems {
 
 	public class PointerEventData : BaseEventData {
 		public Vector2 position;
-		public GameObject pointerPress;
 		public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
 	}
 

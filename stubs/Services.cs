@@ -9,7 +9,7 @@ using System.Net.Http;
 using UnityEngine.SocialPlatforms;
 
 namespace UnityEngine {
-	public enum KeyCode { None, Alpha1, Alpha2, Alpha3, DownArrow, UpArrow, LeftControl, LeftShift, R, S, Z }
+	public enum KeyCode { Alpha1, Alpha2, Alpha3, DownArrow, UpArrow, LeftControl, LeftShift, R, S, Z }
 
 	/// <summary>State for the current frame; the host sets it, EndFrame clears the one-frame flags.</summary>
 	public static class Input {
@@ -112,13 +112,12 @@ namespace UnityEngine {
 		static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(3) };
 		readonly int frame = Engine.frameCount;
 		public string text = "";
-		public string error;
 
+		/// <summary>A failed request leaves the text empty.</summary>
 		public WWW(string url) {
 			try {
 				text = client.GetStringAsync(url).GetAwaiter().GetResult();
-			} catch (Exception e) {
-				error = e.Message;
+			} catch (Exception) {
 			}
 		}
 

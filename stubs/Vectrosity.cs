@@ -3,8 +3,8 @@ using System.Collections.Generic;
 using UnityEngine;
 
 namespace Vectrosity {
-	public enum LineType { Continuous, Discrete }
-	public enum Joins { Fill, Weld, None }
+	public enum LineType { Continuous }
+	public enum Joins { Fill }
 
 	public class VectorCanvas {
 		public int sortingOrder;
