@@ -227,6 +227,21 @@ public class MenuTests {
 	}
 
 	[Fact]
+	public void ASwipeRaisesTheEventOfItsFirstClearDirectionOnce() {
+		Play.ToPack1Level();
+		var swipes = new List<string>();
+		Eventz.OnSwipeRight.Observer += () => swipes.Add("right");
+		Eventz.OnSwipeUp.Observer += () => swipes.Add("up");
+		Eventz.OnSwipeDown.Observer += () => swipes.Add("down");
+		Play.Run("drag -5 -12 5 -12");
+		Assert.Empty(swipes);
+
+		GameManager._.GetComponent<Swipe>().enabled = true;
+		Play.Run("drag -5 -12 5 -12", "drag 0 -12 0.5 -2", "drag 0 -2 0 -2.1");
+		Assert.Equal(new[] { "right", "up" }, swipes);
+	}
+
+	[Fact]
 	public void AutoPlayKeysPlayASolutionAndUndoAndReload() {
 		Play.ToPack1Level();
 		Play.Run("key Alpha2", "wait 4");
