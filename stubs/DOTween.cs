@@ -25,6 +25,7 @@ namespace DG.Tweening {
 		internal TweenCallback onComplete;
 		internal object target;
 		float waited, elapsed;
+		int lastLoop;
 
 		internal float FullDuration => loops < 0 ? float.PositiveInfinity : duration * loops;
 
@@ -43,6 +44,8 @@ namespace DG.Tweening {
 			if (end) position = FullDuration;
 			int loop = duration <= 0 ? Math.Max(loops, 1) - 1 : Math.Min((int)(position / duration), loops < 0 ? int.MaxValue : loops - 1);
 			float local = duration <= 0 ? 1f : Math.Min(1f, (position - loop * duration) / duration);
+			if (loop > lastLoop) Apply(Eased(loopType == LoopType.Yoyo && lastLoop % 2 == 1 ? 0f : 1f));
+			lastLoop = loop;
 			if (loopType == LoopType.Yoyo && loop % 2 == 1) local = 1f - local;
 			Apply(Eased(local));
 			return end;
@@ -106,13 +109,22 @@ namespace DG.Tweening {
 
 		internal override void Startup() { }
 
+		/// <summary>
+		/// Moves every nested tween to its own position; a new loop, or playing backwards, plays them
+		/// again. Callbacks fire when the position passes them going forward.
+		/// </summary>
 		internal override void Apply(float fraction) {
 			float position = fraction * duration;
+			if (position < applied) {
+				foreach (var item in items) {
+					if (item.tween != null) item.tween.killed = item.tween.completed = false;
+				}
+			}
 			foreach (var item in items.OrderBy(i => i.at).ToList()) {
 				if (item.callback != null) {
 					if (item.at <= position && item.at > applied || item.at == 0 && applied < 0) item.callback();
-				} else if (item.at <= position && !item.tween.killed) {
-					if (item.tween.Goto(position - item.at)) item.tween.Complete();
+				} else if (!item.tween.killed && (item.at <= position || item.tween.started)) {
+					if (item.tween.Goto(Math.Max(0, position - item.at)) && position > applied) item.tween.Complete();
 				}
 			}
 			applied = position;
