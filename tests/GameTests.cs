@@ -38,6 +38,9 @@ public class GameTests {
 		Assert.Equal(config.colorChangerPositions.Count, Engine.Objects.Count(o => o.name == "ColorChanger" && o.activeInHierarchy));
 		Assert.Contains("Moves: 0/" + config.scores[0], shown);
 		Assert.Contains("plays: song1", shown);
+		foreach (MeshFilter torus in Engine.Objects.Where(o => o.name == "BlackHoleCore").Select(o => o.GetComponent<MeshFilter>())) {
+			Assert.Equal(65 * 19, torus.mesh.vertices.Length);
+		}
 	}
 
 	[Fact]
