@@ -213,6 +213,11 @@ public class GameTests {
 		Assert.Equal("", Serializer.Load<string>(Path.Combine(Play.DataDir, "leveleditor-solution")));
 		Play.Run("tap Play", "wait 5");
 		Assert.Equal(1, Engine.activeScene);
+		string played = Serializer.Load<string>(Path.Combine(Play.DataDir, "leveleditor-solution"));
+
+		Play.Run("tap Menu", "wait 1", "tap Home", "wait 6", "tap Levels", "wait 1", "key DownArrow", "wait 1", "tap Level 1", "wait 5");
+		Assert.Equal("pack1", Score.currentMine.pack.filename);
+		Assert.Equal(played, Serializer.Load<string>(Path.Combine(Play.DataDir, "leveleditor-solution")));
 	}
 
 	[Fact]
