@@ -1,3 +1,4 @@
+using System.Globalization;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.SceneManagement;
@@ -65,12 +66,12 @@ public class LevelEditorManager : MonoBehaviour {
 			levelInput.text = level;
 
 			config = Mines.ExtractConfig (level);
-			fillRate.text = "" + config.chanceOfPusher;
-			t0.text = "" + config.chanceType0;
-			t1.text = "" + config.chanceType1;
-			t2.text = "" + config.chanceType2;
-			t3.text = "" + config.chanceType3;
-			t4.text = "" + config.chanceType4;
+			fillRate.text = config.chanceOfPusher.ToString (CultureInfo.InvariantCulture);
+			t0.text = config.chanceType0.ToString (CultureInfo.InvariantCulture);
+			t1.text = config.chanceType1.ToString (CultureInfo.InvariantCulture);
+			t2.text = config.chanceType2.ToString (CultureInfo.InvariantCulture);
+			t3.text = config.chanceType3.ToString (CultureInfo.InvariantCulture);
+			t4.text = config.chanceType4.ToString (CultureInfo.InvariantCulture);
 			dfb.text = "" + config.distanceFromBorder;
 			clicks.text = "" + config.mountClicks;
 			connected = config.useConnectedForTyping;

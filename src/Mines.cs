@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -48,8 +49,7 @@ public class Mines {
 		
 		MineConfig mc = new MineConfig();
 		mc.levelNumber = levelNumber;
-		// Parsing uses the current culture, so a decimal separator other than '.' changes how
-		// floats read.
+		// Floats are written with '.', so they are read the same whatever the system's culture.
 		mc.tutorialNumber = int.Parse(sa[1]);
 		
 		mc.width = int.Parse(sa[2]);
@@ -58,15 +58,15 @@ public class Mines {
 		
 		mc.useConnectedForTyping = bool.Parse(sa[5]);
 		
-		mc.chanceOfPusher = float.Parse(sa[6]);
+		mc.chanceOfPusher = float.Parse(sa[6], CultureInfo.InvariantCulture);
 		
 		mc.wallPositions = new List<MineConfig.GridPos>();
 		if(!string.IsNullOrEmpty(sa[7])) {
 			string[] xys = sa[7].Split('/');
 			foreach(var xy in xys) {
 				mc.wallPositions.Add(new MineConfig.GridPos(
-						float.Parse(xy.Split(',')[0]),
-						float.Parse(xy.Split(',')[1])
+						float.Parse(xy.Split(',')[0], CultureInfo.InvariantCulture),
+						float.Parse(xy.Split(',')[1], CultureInfo.InvariantCulture)
 					));
 			}
 		}
@@ -76,8 +76,8 @@ public class Mines {
 			string[] xys = sa[8].Split('/');
 			foreach(var xy in xys) {
 				mc.deathFieldPositions.Add(new MineConfig.GridPos(
-						float.Parse(xy.Split(',')[0]),
-						float.Parse(xy.Split(',')[1])
+						float.Parse(xy.Split(',')[0], CultureInfo.InvariantCulture),
+						float.Parse(xy.Split(',')[1], CultureInfo.InvariantCulture)
 					));
 			}
 		}
@@ -87,8 +87,8 @@ public class Mines {
 			string[] xys = sa[9].Split('/');
 			foreach(var xy in xys) {
 				mc.colorChangerPositions.Add(new MineConfig.GridPos(
-						float.Parse(xy.Split(',')[0]),
-						float.Parse(xy.Split(',')[1]),
+						float.Parse(xy.Split(',')[0], CultureInfo.InvariantCulture),
+						float.Parse(xy.Split(',')[1], CultureInfo.InvariantCulture),
 						int.Parse(xy.Split(',')[2])
 					));
 			}
@@ -99,8 +99,8 @@ public class Mines {
 			string[] xys = sa[10].Split('/');
 			foreach(var xy in xys) {
 				mc.blackHolePositions.Add(new MineConfig.GridPos(
-						float.Parse(xy.Split(',')[0]),
-						float.Parse(xy.Split(',')[1])
+						float.Parse(xy.Split(',')[0], CultureInfo.InvariantCulture),
+						float.Parse(xy.Split(',')[1], CultureInfo.InvariantCulture)
 					));
 			}
 		}
@@ -110,8 +110,8 @@ public class Mines {
 			string[] xys = sa[11].Split('/');
 			foreach(var xy in xys) {
 				mc.wormHolePositions.Add(new MineConfig.GridPos(
-						float.Parse(xy.Split(',')[0]),
-						float.Parse(xy.Split(',')[1])
+						float.Parse(xy.Split(',')[0], CultureInfo.InvariantCulture),
+						float.Parse(xy.Split(',')[1], CultureInfo.InvariantCulture)
 					));	
 			}
 		}
@@ -121,8 +121,8 @@ public class Mines {
 			string[] xys = sa[12].Split('/');
 			foreach(var xy in xys) {
 				mc.magneticFieldPositions.Add(new MineConfig.GridPos(
-						float.Parse(xy.Split(',')[0]),
-						float.Parse(xy.Split(',')[1])
+						float.Parse(xy.Split(',')[0], CultureInfo.InvariantCulture),
+						float.Parse(xy.Split(',')[1], CultureInfo.InvariantCulture)
 					));	
 			}
 		}
@@ -130,11 +130,11 @@ public class Mines {
 		mc.isUnlocked = bool.Parse(sa[13]);
 		
 		mc.distanceFromBorder = int.Parse(sa[14]);
-		mc.chanceType0 = float.Parse(sa[15]);
-		mc.chanceType1 = float.Parse(sa[16]);
-		mc.chanceType2 = float.Parse(sa[17]);
-		mc.chanceType3 = float.Parse(sa[18]);
-		mc.chanceType4 = float.Parse(sa[19]);
+		mc.chanceType0 = float.Parse(sa[15], CultureInfo.InvariantCulture);
+		mc.chanceType1 = float.Parse(sa[16], CultureInfo.InvariantCulture);
+		mc.chanceType2 = float.Parse(sa[17], CultureInfo.InvariantCulture);
+		mc.chanceType3 = float.Parse(sa[18], CultureInfo.InvariantCulture);
+		mc.chanceType4 = float.Parse(sa[19], CultureInfo.InvariantCulture);
 		
 		mc.minNumSolutions = int.Parse(sa[20]);
 		
@@ -149,8 +149,8 @@ public class Mines {
 				// Every stone entry is logged as it is parsed.
 				Log.Write(xy);
 				mc.stones.Add(new MineConfig.GridPos(
-						float.Parse(xy.Split(',')[0]),
-						float.Parse(xy.Split(',')[1]),
+						float.Parse(xy.Split(',')[0], CultureInfo.InvariantCulture),
+						float.Parse(xy.Split(',')[1], CultureInfo.InvariantCulture),
 						int.Parse(xy.Split(',')[2])
 					));
 			}
@@ -182,8 +182,8 @@ public class Mines {
 				// solution but throws in the others.
 				if(xy != string.Empty) {
 					mc.solution1.Add(new MineConfig.GridPos(
-							float.Parse(xy.Split(',')[0]),
-							float.Parse(xy.Split(',')[1])
+							float.Parse(xy.Split(',')[0], CultureInfo.InvariantCulture),
+							float.Parse(xy.Split(',')[1], CultureInfo.InvariantCulture)
 						));
 				}
 			}
@@ -193,8 +193,8 @@ public class Mines {
 				xys = solutionAndAlternative[1].Split('/');
 				foreach(var xy in xys) {
 					mc.solution2.Add(new MineConfig.GridPos(
-						float.Parse(xy.Split(',')[0]),
-						float.Parse(xy.Split(',')[1])
+						float.Parse(xy.Split(',')[0], CultureInfo.InvariantCulture),
+						float.Parse(xy.Split(',')[1], CultureInfo.InvariantCulture)
 						));
 				}
 			}
@@ -202,8 +202,8 @@ public class Mines {
 				xys = solutionAndAlternative[2].Split('/');
 				foreach(var xy in xys) {
 					mc.solution3.Add(new MineConfig.GridPos(
-						float.Parse(xy.Split(',')[0]),
-						float.Parse(xy.Split(',')[1])
+						float.Parse(xy.Split(',')[0], CultureInfo.InvariantCulture),
+						float.Parse(xy.Split(',')[1], CultureInfo.InvariantCulture)
 						));
 				}
 			}

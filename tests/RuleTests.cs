@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -82,6 +83,15 @@ public class RuleTests {
 		Assert.Equal((2, 2, 1), (c.solution1.Count, c.solution2.Count, c.solution3.Count));
 
 		Assert.Equal(new List<int> { -1 }, Mines.ExtractConfig(Levels.Line(2, 1, "0,0,0/1,0,0")).scores);
+
+		CultureInfo culture = CultureInfo.CurrentCulture;
+		CultureInfo.CurrentCulture = new CultureInfo("fr-FR");
+		try {
+			MineConfig french = Mines.ExtractConfig(line, 7);
+			Assert.Equal((0.5f, 0.2f), (french.chanceOfPusher, french.chanceType4));
+		} finally {
+			CultureInfo.CurrentCulture = culture;
+		}
 	}
 
 	[Fact]
