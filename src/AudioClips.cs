@@ -29,6 +29,8 @@ public class AudioClips : MonoBehaviour {
 	public AudioSource explosion4;
 
 	private List<AudioSource> songs;
+	/// <summary>The volumes the scene gave the songs: the targets of PlaySong's fade.</summary>
+	private List<float> songVolumes;
 
 	public AudioSource blackHoleImplosion1;
 	public AudioSource blackHoleImplosion2;
@@ -79,6 +81,7 @@ public class AudioClips : MonoBehaviour {
 		songs = new List<AudioSource>();
 		songs.Add (song1);
 		songs.Add (song2);
+		songVolumes = songs.ConvertAll (song => song.volume);
 
 		triggers = new List<AudioSource>();
 		triggers.Add (trigger0);
@@ -163,9 +166,9 @@ public class AudioClips : MonoBehaviour {
 				currentSong = _.songs[songIndex];
 				currentSong.timeSamples = timeSamples;
 
-				// The volume set in the editor is the target of the fade. If the source was left
-				// at 0 by the quit fade, it fades to 0 and stays silent.
-				float tvol = currentSong.volume;
+				// The volume set in the editor is the target of the fade, even when the quit fade
+				// left the source at 0.
+				float tvol = _.songVolumes[songIndex];
 
 				currentSong.volume = 0;
 

@@ -173,6 +173,11 @@ public class MenuTests {
 		var savegame = Play.Returning();
 		savegame.settings.music = true;
 		Assert.Contains("plays: song1", Play.ToPack1Level(1, savegame));
+		AudioClips clips = Play.Find<AudioClips>("AudioClips");
+		for (int replay = 0; replay < 2; replay++) {
+			Play.Run("tap Menu", "wait 1", "tap Home", "wait 6", "tap Level 1", "wait 5");
+			Assert.Equal(1f, new[] { clips.song1, clips.song2 }.Single(song => song.isPlaying).volume);
+		}
 		Assert.Contains("trigger", Play.Run("cell 1 1", "wait 0.1"));
 
 		Play.Run("tap Menu", "wait 1", "tap Settings", "wait 1.5", "tap Music", "tap Audio", "wait 3");
