@@ -33,6 +33,9 @@ public class IngameMenuToggle : MonoBehaviour, IPointerDownHandler {
 		Eventz.OnToggleSettingsMenu.Observer += () => {
 			settingsMenuOn = !settingsMenuOn;
 		};
+		Eventz.OnBackToMainMenu.Observer += () => {
+			settingsMenuOn = !settingsMenuOn;
+		};
 	}
 
 	void Update() {

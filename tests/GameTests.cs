@@ -122,7 +122,8 @@ public class GameTests {
 		Assert.Contains("Music: Music [off]", settings);
 		Assert.True(Play.Run("tap Music").Contains("Music: Music [on]") && Play.Saved.settings.music);
 
-		Play.Run("tap Back", "wait 2", "tap Restart", "wait 1");
+		Assert.DoesNotContain("Restart:", Play.Run("tap Back", "wait 2", "tap -6 -12", "wait 2"));
+		Play.Run("tap Menu", "wait 1", "tap Restart", "wait 1");
 		Assert.Equal((1, 0), (Engine.activeScene, Score.currentMine.levelIndex));
 		Play.Run("wait 4", "cell 1 1", "wait 2", "cell 0 2", "wait 2", "cell 2 2", "wait 4", "tap Next", "wait 5");
 		Assert.Equal(1, Score.currentMine.levelIndex);
