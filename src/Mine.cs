@@ -39,6 +39,10 @@ public class Mine : MonoBehaviour {
 	}
 
 	public void LoadNextMine() {
+		// Editor mines have no pack, so Next plays the same level again.
+		if(isLevelEditorMine) {
+			return;
+		}
 		config = pack.GetNextMine(levelIndex);
 		state = pack.GetNextState(levelIndex);
 		levelIndex++;
@@ -90,10 +94,10 @@ public class Mine : MonoBehaviour {
 
 	public void Score(int score) {
 		if(config.minNumSolutions > 0) {
-			// A coin is given only the first time the star is earned; a worse score later resets
-			// stars to 0.
+			// A coin is given only the first time the star is earned, and editor mines have no
+			// pack to earn it for; a worse score later resets stars to 0.
 			if(score <= config.scores[0]) { // new record
-				if(state.stars == 0) {
+				if(state.stars == 0 && !isLevelEditorMine) {
 					pack.state.earnedCoins++;
 				}
 				state.stars = 1;

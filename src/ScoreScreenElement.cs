@@ -151,7 +151,7 @@ public class ScoreScreenElement : MonoBehaviour
                         if (isRatingStar || isRatingBg)
                         {
                             fadeTransformInTween = transform.DOScale(baseScale, 0.3f).SetEase(Ease.OutBack, 4);
-                            if (isRatingStar)
+                            if (isRatingStar && !Score.currentMine.isLevelEditorMine)
                             {
                                 GetComponent<SpriteRenderer>().color = Score.currentMine.pack.levelsContainer.color;
                             }

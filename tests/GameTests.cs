@@ -196,6 +196,9 @@ public class GameTests {
 		Assert.Equal("0,0,0/1,0,0/2,0,1/2,1,1", parts[0]);
 		Assert.Equal(Score.currentMine.config.scores, parts[1].Split(',').Select(int.Parse));
 		Assert.Equal(3, parts[2].Split('#').Length);
+		Assert.Contains("Star: Star!", Play.Run("key Alpha1", "wait 4"));
+		Assert.Contains("Moves: 0/", Play.Run("tap Next", "wait 5"));
+		Assert.DoesNotContain("Exception", Play.Log.ToString());
 
 		Play.Run("tap Menu", "wait 1", "tap Home", "wait 6", "tap Editor", "wait 0.5");
 		MineConfig solved = Mines.ExtractConfig(LevelText);

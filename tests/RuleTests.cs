@@ -150,6 +150,13 @@ public class RuleTests {
 
 		mine.Score(4);
 		Assert.Equal((0, 0, 1), (mine.state.stars, GameManager.stars, pack.state.earnedCoins));
+
+		Mine editorMine = new GameObject("editor mine").AddComponent<Mine>();
+		editorMine.isLevelEditorMine = true;
+		editorMine.config = config;
+		editorMine.state = new MineState(true);
+		editorMine.Score(3);
+		Assert.Equal(1, editorMine.state.stars);
 	}
 
 	[Fact]
