@@ -130,6 +130,8 @@ public class BoardInstantiator : MonoBehaviour
 		// The border markers are moved under the board so they follow it.
 		border1.parent = parent;
 		border2.parent = parent;
+		// Only this board's markers run: the loops of an earlier board built in place stop.
+		StopAllCoroutines();
 		StartCoroutine(AnimateBorder(board, grid));
 	}
 

@@ -122,6 +122,10 @@ namespace UnityEngine {
 			return co;
 		}
 
+		public void StopAllCoroutines() {
+			foreach (Coroutine co in Engine.coroutines) if (ReferenceEquals(co.owner, this)) co.done = true;
+		}
+
 		public static void print(object message) => Debug.Log(message);
 	}
 

@@ -102,6 +102,12 @@ public class MenuTests {
 		Assert.Contains("TutorialHint: Tap a stone next to one of its colour", first);
 
 		Assert.Contains("TutorialHint: Push every stone off the board", Play.Run("cell 1 1", "wait 4"));
+		Transform marker = GameObject.Find("Border2").transform;
+		for (int frame = 0; frame < 7 * 60; frame++) {
+			Host.Wait(1 / 60f);
+			Vector3 at = marker.localPosition;
+			Assert.False(at.x > -0.4f && at.x < 3.4f && at.y > -0.4f && at.y < 2.4f, "the marker crosses the 4x3 board at " + at);
+		}
 		Assert.Contains("TutorialDone: Tutorial complete!", Play.Run("cell 0 1", "wait 3", "cell 2 0", "wait 5"));
 		Assert.Contains("Levels: Play", Play.Run("tap Next", "wait 6"));
 		Assert.False(Play.Saved.score.firstTime);
