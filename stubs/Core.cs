@@ -215,7 +215,8 @@ namespace UnityEngine {
 	public static class Time {
 		public static float deltaTime => 1f / 60f;
 		public static float time => (float)Engine.time;
-		public static float realtimeSinceStartup => (float)Engine.clock.Elapsed.TotalSeconds;
+		/// <summary>The simulated frames' time plus the real time spent in their work, so a slow frame counts what it took.</summary>
+		public static float realtimeSinceStartup => (float)(Engine.time + Engine.work.Elapsed.TotalSeconds);
 	}
 
 	public static class Debug {
@@ -235,7 +236,7 @@ namespace UnityEngine {
 		internal static List<Component> components = new List<Component>();
 		internal static List<Coroutine> coroutines = new List<Coroutine>();
 		internal static List<(double at, GameObject go)> destroys = new List<(double, GameObject)>();
-		internal static readonly Stopwatch clock = Stopwatch.StartNew();
+		internal static readonly Stopwatch work = new Stopwatch();
 		internal static bool building;
 		internal static double time;
 		internal static int frameCount;
@@ -278,6 +279,7 @@ namespace UnityEngine {
 		}
 
 		public static void Frame() {
+			work.Start();
 			frameCount++;
 			time = frameCount / 60.0;
 			bool anyStarted = true;
@@ -307,6 +309,7 @@ namespace UnityEngine {
 			}
 			Input.EndFrame();
 			if (pendingScene >= 0) LoadScene(pendingScene);
+			work.Stop();
 		}
 
 		/// <summary>Forgets every object and pending action, so a test starts from nothing.</summary>

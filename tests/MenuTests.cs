@@ -60,6 +60,7 @@ public class MenuTests {
 	public void PacksAreBrowsedAndShowLevelsLocksStarsAndRequiredKeys() {
 		Play.Start(Play.Returning());
 		Play.Run("wait 5", "tap Levels", "wait 1");
+		Assert.DoesNotContain("Pack1StarsCounter", Play.Run("drag 0 -5 0 -4", "wait 1"));
 		Assert.Contains("Pack1StarsCounter: 0/6", Play.Run("drag 0 -5 0 5", "wait 1"));
 		Assert.Contains("TutorialPackTitle", Play.Run("key UpArrow", "wait 1"));
 		Assert.Contains("Pack1Title", Play.Run("tap TapToPlay", "wait 1"));
