@@ -41,20 +41,22 @@ static class GameScene {
 		bi.placeholderPrefab = Cell("Cell", bullet);
 		bi.wallPrefab = Wall();
 		bi.emptyFieldPrefab = DeathField();
-		bi.blackHolePrefab = Cell("BlackHole", bullet);
-		GameObject core = Kit.Make("BlackHoleCore", bi.blackHolePrefab.transform, 0, 0, -0.1f);
-		core.AddComponent<MeshFilter>();
-		core.AddComponent<MeshRenderer>();
-		core.AddComponent<Torus>().outerRadius = 0.35f;
-		core.GetComponent<Torus>().innerRadius = 0.1f;
-		core.AddComponent<Rotating>().xDegreePerSecond = 90;
-		bi.wormHolePrefab = Cell("Wormhole", bullet);
-		WormholeSprite wormhole = bi.wormHolePrefab.AddComponent<WormholeSprite>();
-		wormhole.toScale = Kit.Make("WormholeRing", bi.wormHolePrefab.transform).transform;
-		wormhole.toScale.gameObject.Sprite();
-		wormhole.scaleFactor = 1.6f;
-		bi.magneticFieldPrefab = Cell("MagneticField", bullet);
-		Kit.Make("MagneticWaves", bi.magneticFieldPrefab.transform).AddComponent<Wibbling>().height = 0.05f;
+		bi.blackHolePrefab = Cell("BlackHole", bullet, blackHole => {
+			GameObject core = Kit.Make("BlackHoleCore", blackHole.transform, 0, 0, -0.1f);
+			core.AddComponent<MeshFilter>();
+			core.AddComponent<MeshRenderer>();
+			core.AddComponent<Torus>().outerRadius = 0.35f;
+			core.GetComponent<Torus>().innerRadius = 0.1f;
+			core.AddComponent<Rotating>().xDegreePerSecond = 90;
+		});
+		bi.wormHolePrefab = Cell("Wormhole", bullet, wormholeCell => {
+			WormholeSprite wormhole = wormholeCell.AddComponent<WormholeSprite>();
+			wormhole.toScale = Kit.Make("WormholeRing", wormholeCell.transform).transform;
+			wormhole.toScale.gameObject.Sprite();
+			wormhole.scaleFactor = 1.6f;
+		});
+		bi.magneticFieldPrefab = Cell("MagneticField", bullet,
+			magneticField => Kit.Make("MagneticWaves", magneticField.transform).AddComponent<Wibbling>().height = 0.05f);
 		bi.border1 = Kit.Make("Border1").transform;
 		bi.border1.gameObject.Sprite();
 		bi.border2 = Kit.Make("Border2").transform;
@@ -152,8 +154,8 @@ static class GameScene {
 		return go.Prefab();
 	}
 
-	/// <summary>A board cell that forwards taps to the stone on it; black holes, wormholes and magnetic fields are cells too.</summary>
-	static GameObject Cell(string name, GameObject bullet) {
+	/// <summary>A board cell that forwards taps to the stone on it; black holes, wormholes and magnetic fields are cells too, with their own parts.</summary>
+	static GameObject Cell(string name, GameObject bullet, System.Action<GameObject> parts = null) {
 		GameObject go = Kit.Make(name);
 		go.AddComponent<BoxCollider2D>();
 		Placeholder ph = go.AddComponent<Placeholder>();
@@ -165,6 +167,7 @@ static class GameScene {
 		sprite.colorChangerSprite = Kit.Make("ColorChanger", go.transform, 0, 0, -0.02f).Inactive();
 		sprite.colorChangerSprite.Sprite();
 		sprite.colors = Kit.StoneColors();
+		parts?.Invoke(go);
 		return go.Prefab();
 	}
 

@@ -38,9 +38,9 @@ public class GameTests {
 		Assert.Equal(config.colorChangerPositions.Count, Engine.Objects.Count(o => o.name == "ColorChanger" && o.activeInHierarchy));
 		Assert.Contains("Moves: 0/" + config.scores[0], shown);
 		Assert.Contains("plays: song1", shown);
-		foreach (MeshFilter torus in Engine.Objects.Where(o => o.name == "BlackHoleCore").Select(o => o.GetComponent<MeshFilter>())) {
-			Assert.Equal(65 * 19, torus.mesh.vertices.Length);
-		}
+		var cores = Engine.Objects.Where(o => o.name == "BlackHoleCore").ToList();
+		Assert.Equal(config.blackHolePositions.Count, cores.Count);
+		Assert.All(cores, core => Assert.Equal(("BlackHole(Clone)", 65 * 19), (core.transform.parent.name, core.GetComponent<MeshFilter>().mesh.vertices.Length)));
 	}
 
 	[Fact]
