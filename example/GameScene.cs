@@ -245,7 +245,6 @@ static class GameScene {
 		MenuItem<TriggerSettingsMenu>("Settings", "SETTINGS", 5, 14, 0.15f);
 		Button restart = MenuItem<Button>("Restart", "RESTART", 8, 14, 0.2f);
 		restart.onClick.AddListener(gm.Restart);
-		gameOver.btnToDisable = restart;
 		ToggleItem<AudioToggle>("Audio", "AUDIO", 3, 22);
 		ToggleItem<MusicToggle>("Music", "MUSIC", 7, 22);
 		ToggleItem<ColorBlindToggle>("ColorBlind", "COLOR_BLIND", 3, 24);

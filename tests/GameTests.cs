@@ -67,7 +67,9 @@ public class GameTests {
 		Pack.PackState saved = Play.Saved.packStates.First(p => p.id == "pack1");
 		Assert.Equal((1, 1, true), (saved.levelStates[0].stars, saved.earnedCoins, saved.levelStates[1].isUnlocked));
 
-		Play.Run("tap Menu", "wait 1", "tap Restart", "wait 5", "cell 1 1", "wait 2", "cell 0 2", "wait 2", "cell 2 2", "wait 4");
+		Assert.Contains("Moves: 0/3", Play.Run("tap Restart", "wait 5"));
+		Play.Run("cell 1 1", "wait 2", "cell 0 2", "wait 2", "cell 2 2", "wait 4");
+		Assert.True(GameManager.won);
 		Assert.Equal(1, Play.Saved.packStates.First(p => p.id == "pack1").earnedCoins);
 	}
 
