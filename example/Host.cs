@@ -113,8 +113,8 @@ public static class Host {
 		var texts = new List<(Vector3 at, string name, string text)>();
 		foreach (GameObject go in Engine.Objects.Where(o => o.activeInHierarchy && o.transform.lossyScale.x != 0 && o.transform.lossyScale.y != 0)) {
 			string text = go.GetComponent<TextMesh>()?.text ?? go.GetComponent<Text>()?.text ?? go.GetComponent<InputField>()?.text ?? go.GetComponent<TypogenicText>()?.Text;
-			Renderer rndr = go.GetComponent<MeshRenderer>();
-			if (string.IsNullOrEmpty(text) || (rndr && (!rndr.enabled || rndr.material.color.a < 0.05f)) || !OnScreen(go.transform.position)) continue;
+			bool hidden = go.GetComponentsInChildren<Renderer>().Any(r => r.gameObject == go && (!r.enabled || r.material.color.a < 0.05f));
+			if (string.IsNullOrEmpty(text) || hidden || !OnScreen(go.transform.position)) continue;
 			ToogleSprite toggle = go.GetComponent<ToogleSprite>();
 			if (toggle) text += toggle.rndr.sprite == toggle.onSprite ? " [on]" : " [off]";
 			texts.Add((go.transform.position, go.name, text.Replace("\n", " / ").Replace("\r", "")));

@@ -82,7 +82,9 @@ public class GameTests {
 		Assert.DoesNotContain("Next: Next", lost);
 		Assert.Equal(5, CloudKitStorage.savegame.score.hints);
 
-		Assert.Contains("  0#..\n  11..\n  ....\n  ...#", Play.Run("tap LostUndo", "wait 2"));
+		string undone = Play.Run("tap LostUndo", "wait 2");
+		Assert.Contains("  0#..\n  11..\n  ....\n  ...#", undone);
+		Assert.DoesNotContain("LostUndo:", undone);
 		Assert.False(GameManager.lost);
 	}
 
