@@ -463,7 +463,7 @@ public class BoardManager : MonoBehaviour
 				if(numScorables > 0) {
 					scorableFails++;
 					initialNumScorables += numScorables;
-					initialAvgNumScorables = initialNumScorables / scorableFails;
+					initialAvgNumScorables = (float)initialNumScorables / scorableFails;
 					
 					if(debug && trials % 1000 == 0) {
 						Log(
@@ -575,7 +575,7 @@ public class BoardManager : MonoBehaviour
 				numTrials++;
 
 				// The cast to int wraps once numTrials goes past int range, so the log and yield
-				// cadence then becomes irregular.
+				// cadence then becomes irregular. Without debug it only yields.
 				if((int)numTrials % 500000 == 0 && debug) {
 					var end = Time.realtimeSinceStartup;
 					var diff = end - start;
@@ -597,6 +597,8 @@ public class BoardManager : MonoBehaviour
 						"solving trials: " + string.Format("{0:N0}", numTrials) + "\ntrials per second: " + string.Format("{0:N0}", numTrials/diff)
 					);
 
+					yield return null;
+				} else if((int)numTrials % 500000 == 0) {
 					yield return null;
 				}
 				
@@ -636,19 +638,19 @@ public class BoardManager : MonoBehaviour
 
 								found++;
 
-								// The number of successful clicks so far, trial_index, serves as
-								// the solution length. Only one sequence is kept per distinct
-								// length.
-								if(!allScoresFoundSoFar.Contains(trial_index)) {
-									allScoresFoundSoFar.Add(trial_index);
+								// The number of successful clicks, trial_index + 1 with this
+								// one, serves as the solution length. Only one sequence is kept
+								// per distinct length.
+								if(!allScoresFoundSoFar.Contains(trial_index + 1)) {
+									allScoresFoundSoFar.Add(trial_index + 1);
 								}
 
-								if(!scores.Contains(trial_index)) {
+								if(!scores.Contains(trial_index + 1)) {
 									
-									scores.Add(trial_index);
+									scores.Add(trial_index + 1);
 									var clicksForThisSolution = new List<MineConfig.GridPos>();
-									// Clicks 0 to trial_index-1 make up the stored sequence.
-									for(var i=0; i<trial_index; i++) {
+									// Clicks 0 to trial_index make up the stored sequence.
+									for(var i=0; i<=trial_index; i++) {
 										var path_ = paths[i];
 										clicksForThisSolution.Add(new MineConfig.GridPos(path_[0], path_[1]));
 									}
@@ -686,13 +688,15 @@ public class BoardManager : MonoBehaviour
 						}
 					}
 
-					if(CurrentPathCanBeIncremented(path, mine)) {
-						IncrementPath(paths, trial_index, mine, board);
-					} else {
-						break;
+					// The board goes back to before this click, which then counts as failed.
+					board.Reset();
+					for(int i = 0; i < trial_index; i++)
+					{
+						turnMaker.PlayStoneWithoutBump(paths[i], board.dotsGrid, board.holesGrid, board.wallsGrid, board.blackHolesGrid, board.magneticFieldsGrid, board.wormholesGrid, board.colorChangersGrid, false);
 					}
+					hasClicked = -1;
 				}
-				else
+				if(hasClicked <= 0)
 				{
 					// On a failed click, the search tries the next cell at the same depth first.
 					if(CurrentPathCanBeIncremented(path, mine)) {

@@ -273,18 +273,17 @@ public class DifficultyCalculator : MonoBehaviour {
                     }
 
                     // A solution is a board with no stones left; its length is the number of turns
-                    // played.
+                    // played, this one included.
                     if (nAlivePushers == 0) {
                         solutionCounter++;
-                        if (!allScoresFoundSoFar.Contains(turn)) {
-                            allScoresFoundSoFar.Add(turn);
+                        if (!allScoresFoundSoFar.Contains(turn + 1)) {
+                            allScoresFoundSoFar.Add(turn + 1);
                         }
-                        scores.Add(turn);
+                        scores.Add(turn + 1);
 
                         solution = new List<MineConfig.GridPos>();
-                        // Only the picks before the current turn are copied; the current turn's
-                        // pick is left out.
-                        for (int i = 0; i < turn; i++) {
+                        // The picks up to and including the current turn's are copied.
+                        for (int i = 0; i <= turn; i++) {
                             int[] position = paths[i];
                             solution.Add(new MineConfig.GridPos(position[0], position[1]));
                         }
@@ -317,16 +316,16 @@ public class DifficultyCalculator : MonoBehaviour {
                         yield return null;
                     }
 
-                    // Moves on to the next cell for this turn; once this turn has no cells left
-                    // the whole search stops here.
-                    if (CurrentPathCanBeIncremented(pusher, mine)) {
-                        IncrementPath(paths, turn, mine);
-                    } else {
-                        sumDeadEnds++;
-                        break;
+                    // The board goes back to before this turn's move, which then counts as failed:
+                    // the next cell for this turn is tried, or the search backtracks.
+                    board.Reset();
+                    for (int i = 0; i < turn; i++) {
+                        turnMaker.PlayStoneWithoutBump(paths[i], board.dotsGrid, board.holesGrid, board.wallsGrid, board.blackHolesGrid, board.magneticFieldsGrid, board.wormholesGrid, board.colorChangersGrid, false);
                     }
+                    numBlocksKilled = -1;
                 }
-            } else {
+            }
+            if (numBlocksKilled <= 0) {
                 // A failed move just tries the next cell at the same depth without replaying the
                 // board.
                 if (CurrentPathCanBeIncremented(pusher, mine)) {

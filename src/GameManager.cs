@@ -76,9 +76,10 @@ public class GameManager : MonoBehaviour {
 
   IEnumerator Start() {
     if(tutorialMode || Score.currentMine.config.tutorialNumber >= 0) {
-      // The container index is tutorialNumber - 1, so tutorial numbers are 1-based here; it is
-      // parked 100 units to the right until the board is built into it.
-      GameObject o = Instantiate(tutorialContainer[Score.currentMine.config.tutorialNumber - 1], Vector3.zero, Quaternion.identity);
+      // The container index is tutorialNumber - 1, so tutorial numbers are 1-based here, and a
+      // lower number takes the first; it is parked 100 units to the right until the board is
+      // built into it.
+      GameObject o = Instantiate(tutorialContainer[Math.Max(Score.currentMine.config.tutorialNumber - 1, 0)], Vector3.zero, Quaternion.identity);
       o.transform.parent = bm.transform;
       currentTutorialContainer = o;
       currentTutorialContainer.transform.position += Vector3.right * 100f;

@@ -1,4 +1,5 @@
 using System.Collections;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -158,6 +159,11 @@ public class GameTests {
 		Editor("type LevelText " + Levels.Line(3, 1, "0,0,0/1,0,0/2,0,0"), "tap CalculateDifficulty", "wait 2");
 		Assert.Contains("DifficultyLog:  /  / 1 solutions: /   1: 1 /", Play.Run());
 
+		// Cleared by the last of the 20 moves searched, in two ways; tutorial number 0 takes the first container.
+		Play.Run("tap Menu", "wait 1", "tap Home", "wait 6", "tap Editor", "wait 0.5");
+		Play.Run("type LevelText " + Levels.Line(40, 2, Levels.Chain(20)).Replace("-1;-1;", "-1;0;"), "tap CalculateDifficulty", "wait 2");
+		Assert.Contains("DifficultyLog:  /  / 2 solutions: /   20: 2 /", Play.Run());
+
 		string level = Play.Run("tap Menu", "wait 1", "tap Home", "wait 6", "tap Levels", "wait 1", "key DownArrow", "wait 1", "tap Level 1", "wait 5");
 		Assert.Contains("Moves: 0/3", level);
 	}
@@ -249,5 +255,15 @@ public class GameTests {
 			Assert.All(generated.colorChangers, cc => Assert.True(cc.colorChangeUsed));
 			Assert.All(generated.wormholes, w => Assert.True(w.wormholeUsed));
 		}
+
+		// Fixed stones cleared only by the 30th click, after a run of 30 that strands a stone.
+		tm = Levels.Build(Levels.Line(60, 2, Levels.Chain(30)).Replace(";0;-1;false;", ";1;-1;true;"));
+		generated = null;
+		search = bm.GenerateBoard(tm.board.mine, tm, b => generated = b);
+		for (int yields = 0; generated == null && yields < 3 && search.MoveNext(); yields++) { }
+		Assert.Equal(new List<int> { 30 }, generated.mine.config.scores);
+		generated.Reset();
+		foreach (MineConfig.GridPos click in generated.mine.config.solution1) Assert.True(Levels.Play(tm, (int)click.x, (int)click.y) > 0);
+		Assert.Equal("", Levels.Dots(generated));
 	}
 }

@@ -8,6 +8,16 @@ static class Levels {
 		string blackHoles = "", string wormholes = "", string magneticFields = "") =>
 		$"-1;-1;{width};{height};0;false;0;{walls};{deathFields};{colorChangers};{blackHoles};{wormholes};{magneticFields};true;0;0;0;0;0;0;0;-1;false;{stones};;";
 
+	/// <summary>
+	/// Stones for a 2M by 2 board cleared in exactly M moves, one pair at a time: each stone that
+	/// starts alone gets a carrier pushed beside it by the move before, and playing it pushes the
+	/// next carrier on, while playing the carrier ends the run. Playing the very first stone
+	/// instead of the second strands one stone.
+	/// </summary>
+	public static string Chain(int moves) =>
+		string.Join("/", new[] { "0,0,0", "1,0,0" }.Concat(Enumerable.Range(1, moves - 1)
+			.SelectMany(k => new[] { $"{2 * k},{1 - k % 2},{2 - k % 2}", $"{2 * k + 1},{k % 2},{2 - k % 2}" })));
+
 	/// <summary>The board DifficultyCalculator sets up before it searches, shared with its TurnMaker.</summary>
 	public static TurnMaker Build(string line) {
 		if (Eventz.OnUpdatedGrid == null) new GameObject("events").AddComponent<Eventz>();
