@@ -23,6 +23,8 @@ public class BoardInstantiator : MonoBehaviour
 		// already holds.
 		if (!GameManager.tutorialMode && Score.currentMine.config.tutorialNumber < 0) {
 			foreach (Transform child in parent) {
+				// The border markers were moved under the board by an earlier call and stay.
+				if (child == border1 || child == border2) continue;
 				Destroy(child.gameObject);
 			}
 		}

@@ -78,6 +78,8 @@ public class GridAware {
 
   private bool[] previousDeathStates;
 
+  private int[] previousTypes;
+
   public int initialIndex;
 
   private int historyIndex;
@@ -91,10 +93,11 @@ public class GridAware {
     this.y = y;
     this.board = board;
     this.historyIndex = 0;
-    // History holds 100 slots, and slot 0 is never written, so at most 99 saved moves fit before
-    // SavePreviousPosition runs off the end.
+    // History starts with 100 slots, and slot 0 is never written; SavePreviousPosition doubles
+    // them when they are full.
     this.previousPositions = new Vector2[100];
     this.previousDeathStates = new bool[100];
+    this.previousTypes = new int[100];
     // This start position is where an undo back to history index 0 puts the piece.
     this.initialPos = AsVector3(this);
     this.OnMoved = new Evnt();
@@ -350,8 +353,7 @@ public class GridAware {
   }
 
   /// <summary>
-  /// Type is always reset to its starting type, even for a single step back, so any colour change
-  /// is lost.
+  /// Type goes back with the position, so a colour change made before the restored step stays.
   /// </summary>
   public void UndoLastMove(bool reset) {
     if(reset) {
@@ -364,10 +366,12 @@ public class GridAware {
       x = initialPos.x;
       y = initialPos.y;
       dead = false;
+      type = initialType;
     } else {
       x = previousPositions[historyIndex].x;
       y = previousPositions[historyIndex].y;
       dead = previousDeathStates[historyIndex];
+      type = previousTypes[historyIndex];
     }
     if(!dead) {
       isOnDeathField = false;
@@ -378,7 +382,6 @@ public class GridAware {
       isOffBoardDown = false;
       justLandedOnWormHole = false;  
     }
-    type = initialType;
   }
 
   /// <summary>
@@ -386,15 +389,21 @@ public class GridAware {
   /// </summary>
   public void SavePreviousPosition() {
     historyIndex++;
+    if(historyIndex == previousPositions.Length) {
+      Array.Resize(ref previousPositions, historyIndex * 2);
+      Array.Resize(ref previousDeathStates, historyIndex * 2);
+      Array.Resize(ref previousTypes, historyIndex * 2);
+    }
     previousPositions[historyIndex] = AsVector3(this);
     previousDeathStates[historyIndex] = dead;
+    previousTypes[historyIndex] = type;
   }
 
   /// <summary>
-  /// Returns the last array slot, not the latest saved entry.
+  /// Returns the latest saved entry.
   /// </summary>
   public Vector3 PreviousPosition() {
-    return previousPositions[previousPositions.Length - 1];
+    return previousPositions[historyIndex];
   }
 
 }

@@ -23,7 +23,7 @@ public class LevelContainer : MonoBehaviour {
 			// Starting each row with i divisible by levelsPerRow means levelsPerRow must not be
 			// zero.
 			if (i % levelsPerRow == 0) {
-				rowSlope += 1.2f;
+				rowSlope += 1f;
 				columnSlope = 0;
 			}
 			GameObject item = Instantiate (levelPlaceholderPrefab, transform.position, Quaternion.identity);

@@ -338,8 +338,8 @@ public class LevelEditorManager : MonoBehaviour {
 	/// Walks from the top row down; an item in the top row stops the shift.
 	/// </summary>
 	public static void ShiftUp () {
-		for (int i = width - 1; i >= 0; i--) {
-			for (int j = height - 1; j >= 0; j--) {
+		for (int j = height - 1; j >= 0; j--) {
+			for (int i = width - 1; i >= 0; i--) {
 				GameObject obj = grid[i, j];
 				if (obj && j < height - 1) {
 					grid[i, j + 1] = obj;
@@ -355,8 +355,8 @@ public class LevelEditorManager : MonoBehaviour {
 	/// Walks from the bottom row up; an item in row 0 stops the shift.
 	/// </summary>
 	public static void ShiftDown () {
-		for (int i = 0; i < width; i++) {
-			for (int j = 0; j < height; j++) {
+		for (int j = 0; j < height; j++) {
+			for (int i = 0; i < width; i++) {
 				GameObject obj = grid[i, j];
 				if (obj && j > 0) {
 					grid[i, j - 1] = obj;

@@ -95,14 +95,12 @@ public class Mine : MonoBehaviour {
 	public void Score(int score) {
 		if(config.minNumSolutions > 0) {
 			// A coin is given only the first time the star is earned, and editor mines have no
-			// pack to earn it for; a worse score later resets stars to 0.
+			// pack to earn it for; a worse score later keeps the earned star.
 			if(score <= config.scores[0]) { // new record
 				if(state.stars == 0 && !isLevelEditorMine) {
 					pack.state.earnedCoins++;
 				}
 				state.stars = 1;
-			} else {
-				state.stars = 0;
 			}
 
 			if(score <= config.scores[0]) {

@@ -187,8 +187,8 @@ public class Mines {
 						));
 				}
 			}
-			// A second solution is read only when it is not going to be searched for; a missing
-			// '#' part throws IndexOutOfRangeException.
+			// A second or third solution is read only when it is not going to be searched for; a
+			// missing '#' part throws IndexOutOfRangeException.
 			if(mc.minNumSolutions > 1 && !mc.findSolutions) {
 				xys = solutionAndAlternative[1].Split('/');
 				foreach(var xy in xys) {
@@ -198,7 +198,7 @@ public class Mines {
 						));
 				}
 			}
-			if(mc.minNumSolutions > 2) {
+			if(mc.minNumSolutions > 2 && !mc.findSolutions) {
 				xys = solutionAndAlternative[2].Split('/');
 				foreach(var xy in xys) {
 					mc.solution3.Add(new MineConfig.GridPos(

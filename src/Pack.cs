@@ -95,8 +95,8 @@ public class Pack : MonoBehaviour {
 		// Keys are stored on the previous pack, so a pack without previousPack is never unlocked
 		// here.
 		if(previousPack && previousPack.state.earnedCoins >= requiredStars) {
-			SaveLocally();
 			state.unlocked = true;
+			SaveLocally();
 
 			Destroy(lockedContainer);
 
@@ -122,11 +122,9 @@ public class Pack : MonoBehaviour {
 
 		levels = Mines.LoadLevels(this.filename + "_level_configs", string.Empty);
 
-		// Level states are seeded from the configs only when none were saved.
-		if(state.levelStates.Count == 0) {
-			foreach(var level in levels) {
-				state.levelStates.Add(new MineState(level.isUnlocked, 0));
-			}			
+		// Levels without a saved state are seeded from their configs.
+		foreach(var level in levels.Skip(state.levelStates.Count).ToList()) {
+			state.levelStates.Add(new MineState(level.isUnlocked, 0));
 		}
 		try {
 			CloudKitStorage.SaveLocally(state, filename);

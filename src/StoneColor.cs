@@ -21,7 +21,7 @@ public class StoneColor : MonoBehaviour
     {
         Eventz.OnUndo += () =>
         {
-            SetType(gah.ga.initialType);
+            SetType(gah.ga.type);
         };
 
         Eventz.OnTurnedOnColorBlindMode.Observer += () =>

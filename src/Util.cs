@@ -22,8 +22,8 @@ public static class Util
     }
 
     /// <summary>
-    /// Starts at a random cell and returns the first value above threshold found by the scans.
-    /// Returns {-1,-1} when none is found.
+    /// Starts at a random cell and returns the first value above threshold found by the scans;
+    /// the second scans the whole grid. Returns {-1,-1} when none is found.
     /// </summary>
     public static int[] PickRandomDotGreaterThan(int[,] dots, int threshold)
     {
@@ -41,9 +41,9 @@ public static class Util
             }
         }
 
-        for (int i = 0; i < x; i++)
+        for (int i = 0; i < dots.GetLength(0); i++)
         {
-            for (int j = 0; j < y; j++)
+            for (int j = 0; j < dots.GetLength(1); j++)
             {
                 if (dots[i, j] > threshold)
                 {
@@ -65,15 +65,15 @@ public static class Util
         connected.Add(first);
         source.Remove(first);
 
-        source.ForEach(ga =>
+        new List<GridAware>(source).ForEach(ga =>
             {
                 if (connected.Count < n)
                 {
-                    connected.ForEach(co =>
+                    new List<GridAware>(connected).ForEach(co =>
                         {
                             if (connected.Count < n)
                             {
-                                if (GridAware.AreNeighbors(ga, co))
+                                if (GridAware.AreNeighbors(ga, co) && !connected.Contains(ga))
                                 {
                                     connected.Add(ga);
                                     source.Remove(ga);
@@ -135,11 +135,12 @@ public static class Util
             return shuffled;
         }
 
+        // One System.Random serves every step.
+        var random = new System.Random();
         while (counter > 0)
         {
             counter--;
-            // A new System.Random is created on every step.
-            int index = (int)Mathf.Floor((float)new System.Random().NextDouble() * (counter + 1));
+            int index = (int)Mathf.Floor((float)random.NextDouble() * (counter + 1));
 
             if (index == shuffled.Count)
             {

@@ -195,6 +195,10 @@ public class GameTests {
 		Assert.Equal((19, 8), (Mines.ExtractConfig(LevelText).width, Mines.ExtractConfig(LevelText).height));
 		Play.Run("tap DeleteLevel");
 		Assert.DoesNotContain(Enumerable.Range(0, 19).SelectMany(x => Enumerable.Range(0, 8).Select(y => LevelEditorManager.grid[x, y])), g => g);
+
+		// An item on the edge keeps every column in place.
+		Play.Run("tap PaletteStone1", "cell 0 7", "cell 1 3", "cell 2 0", "tap ShiftUp", "tap ShiftDown");
+		Assert.True(LevelEditorManager.grid[0, 7] && LevelEditorManager.grid[1, 3] && LevelEditorManager.grid[2, 0]);
 	}
 
 	[Fact]

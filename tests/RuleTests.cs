@@ -67,6 +67,30 @@ public class RuleTests {
 
 		tm.board.pushers.ForEach(ga => ga.UndoLastMove(true));
 		Assert.Equal("1,0,0/2,0,0/4,0,1/5,0,1", Levels.LiveStones(tm.board));
+
+		// A stone recoloured by the first move keeps its new colour when the second is undone.
+		TurnMaker changer = Levels.Build(Levels.Line(6, 1, "0,0,0/1,0,0/2,0,1/4,0,2", colorChangers: "3,0,2"));
+		changer.AllReactTo(Levels.At(changer.board, 1, 0));
+		changer.AllReactTo(Levels.At(changer.board, 4, 0));
+		changer.board.pushers.ForEach(ga => ga.UndoLastMove(false));
+		Assert.Equal("3,0,2/4,0,2", Levels.LiveStones(changer.board));
+
+		// Every tap is kept, a lone stone's too, past the first hundred.
+		changer.AllReactTo(Levels.At(changer.board, 4, 0));
+		for (int i = 0; i < 120; i++) changer.AllReactTo(Levels.At(changer.board, 2, 0));
+		changer.board.pushers.ForEach(ga => ga.UndoLastMove(true));
+		Assert.Equal("0,0,0/1,0,0/2,0,1/4,0,2", Levels.LiveStones(changer.board));
+	}
+
+	[Fact]
+	public void RandomPicksFindAConnectedGroupAndAnyCellAboveTheThreshold() {
+		List<GridAware> row = Enumerable.Range(0, 4).Select(x => new GridAware(x, 0, null)).ToList();
+		List<GridAware> connected = Util.PickRandomConnected(row, 3);
+		Assert.Equal(("0/1/2", 1), (string.Join("/", connected.Select(ga => ga.x)), row.Count));
+
+		int[,] onlyTopLeft = { { -1, 0 }, { -1, -1 } };
+		Random.InitState(1);
+		Assert.All(Enumerable.Range(0, 20), _ => Assert.Equal(new[] { 0, 1 }, Util.PickRandomDotGreaterThan(onlyTopLeft, -1)));
 	}
 
 	[Fact]
@@ -83,6 +107,9 @@ public class RuleTests {
 		Assert.Equal((2, 2, 1), (c.solution1.Count, c.solution2.Count, c.solution3.Count));
 
 		Assert.Equal(new List<int> { -1 }, Mines.ExtractConfig(Levels.Line(2, 1, "0,0,0/1,0,0")).scores);
+		// Solutions that are to be searched for need not all be given.
+		MineConfig searched = Mines.ExtractConfig(Levels.Line(2, 1, "0,0,0/1,0,0").Replace(";0;-1;false;", ";3;-1;true;") + "0,0");
+		Assert.Equal((1, 0), (searched.solution1.Count, searched.solution3.Count));
 
 		CultureInfo culture = CultureInfo.CurrentCulture;
 		CultureInfo.CurrentCulture = new CultureInfo("fr-FR");
@@ -149,7 +176,9 @@ public class RuleTests {
 		Assert.Equal((1, 1, 1), (mine.state.stars, GameManager.stars, pack.state.earnedCoins));
 
 		mine.Score(4);
-		Assert.Equal((0, 0, 1), (mine.state.stars, GameManager.stars, pack.state.earnedCoins));
+		Assert.Equal((1, 0, 1), (mine.state.stars, GameManager.stars, pack.state.earnedCoins));
+		mine.Score(3);
+		Assert.Equal((1, 1, 1), (mine.state.stars, GameManager.stars, pack.state.earnedCoins));
 
 		Mine editorMine = new GameObject("editor mine").AddComponent<Mine>();
 		editorMine.isLevelEditorMine = true;
