@@ -279,6 +279,7 @@ static class GameScene {
 		});
 		Rating rating = star.AddComponent<Rating>();
 		rating.rndr = star.GetComponent<SpriteRenderer>();
+		rating.full = new Sprite { name = "full" };
 		rating.starNumber = 1;
 		ScoreElement("LostUndo", "UNDO", -4, e => e.isUndo = true).AddComponent<Undo>();
 		ScoreElement("HintOffer", "WATCH_VIDEO_FOR_HINTS", -8, e => e.isHintButton = true).AddComponent<SkipHintOffer>();

@@ -17,6 +17,7 @@ public class Circle : MonoBehaviour
     public Color endColor;
 
     private VectorLine line;
+    private Tween radiusTween;
 
     private float radius;
     private float width;
@@ -42,7 +43,7 @@ public class Circle : MonoBehaviour
         // Applies to the shared Vectrosity canvas, so it affects every VectorLine.
         Vectrosity.VectorLine.canvas.sortingOrder = 0;
 
-        DOTween.To(() => radius, (float nr) => {
+        radiusTween = DOTween.To(() => radius, (float nr) => {
             radius = nr;
             line.SetWidth(width);
             line.SetColor(_color);
@@ -67,6 +68,8 @@ public class Circle : MonoBehaviour
 
     void OnDestroy()
     {
+        // The radius tween redraws the line, so it ends with it.
+        radiusTween.Kill();
         Vectrosity.VectorLine.Destroy(ref line);
     }
 }

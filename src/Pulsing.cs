@@ -14,6 +14,7 @@ public class Pulsing : MonoBehaviour {
 	public bool smooth = true;
 	
 	private Sequence pulsing;
+	private Tween step;
 	
 	// Use this for initialization
 	void Start () {
@@ -27,9 +28,9 @@ public class Pulsing : MonoBehaviour {
 	}
 	
 	public void StopPulsing() {
-		// Only the smooth sequence is stored; the stepped tweens keep rescheduling themselves and
-		// are not stopped here.
+		// Stops the smooth sequence, or the stepped tween that schedules the next pulse.
 		pulsing.Kill(false);
+		step.Kill(false);
 	}
 
 	/// <summary>
@@ -45,7 +46,7 @@ public class Pulsing : MonoBehaviour {
 		} else {
 			transform.DOBlendableScaleBy(transform.localScale * -scaleFactor, 0f)
 				.SetDelay(halfDuration);
-			transform.DOBlendableScaleBy(transform.localScale * scaleFactor, 0f)
+			step = transform.DOBlendableScaleBy(transform.localScale * scaleFactor, 0f)
 				.SetDelay(halfDuration * 2f)
 				.OnComplete(Pulse);
 		}

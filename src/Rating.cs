@@ -29,7 +29,9 @@ public class Rating : MonoBehaviour, IPointerDownHandler {
 	}
 
 	void SetRating() {
-		if(GameManager.currentBoard != null && GameManager.stars > 0) {
+		// Star n is earned with n stars or more, as the score screen counts them.
+		if(GameManager.currentBoard != null && GameManager.stars >= starNumber) {
+			rndr.sprite = full;
 			StartCoroutine(SpawnExplosion(explosionDelay));
 		}
 	}

@@ -66,7 +66,7 @@ public class ResetPusher : MonoBehaviour {
 				}
 				
 				if(cbRndr && CloudKitStorage.savegame.settings.colorBlindMode) {
-					cbRndr.enabled = false;
+					cbRndr.enabled = true;
 				}
 			}
 			

@@ -64,6 +64,7 @@ public class GameTests {
 		Play.ToPack1Level();
 		string won = Play.Run("cell 1 1", "wait 2", "cell 0 2", "wait 2", "cell 2 2", "wait 4");
 		Assert.Contains("Star: Star!", won);
+		Assert.Equal("full", Play.Find<Rating>("Star").rndr.sprite.name);
 		Assert.Contains("Next: Next", won);
 		Pack.PackState saved = Play.Saved.packStates.First(p => p.id == "pack1");
 		Assert.Equal((1, 1, true), (saved.levelStates[0].stars, saved.earnedCoins, saved.levelStates[1].isUnlocked));
