@@ -31,9 +31,9 @@ public class ButtonText : MonoBehaviour, IPointerDownHandler, IPointerClickHandl
         if (onClick || inProgress || LoadingScreen.ON || LoadingIndicator.ON)
             return;
         
-        inProgress = true;
         // One sequence is started per entry in texts, all on the same transform, so an empty list
-        // never animates and never sets inProgress back to false.
+        // never animates and sets no guard that a sequence would clear.
+        inProgress = texts.Count > 0;
         texts.ForEach(text => {
             inProgress = true;
             DOTween.Sequence()
@@ -52,7 +52,7 @@ public class ButtonText : MonoBehaviour, IPointerDownHandler, IPointerClickHandl
         if (ScrollHandler.isScrolling || inProgress || !onClick) 
             return;
         
-        inProgress = true;
+        inProgress = texts.Count > 0;
         texts.ForEach(text => {
             inProgress = true;
             DOTween.Sequence()

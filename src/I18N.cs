@@ -57,8 +57,8 @@ public class I18N : MonoBehaviour {
 		Russian = new Hashtable();
 		Turkish = new Hashtable();
 
-		// Only the listed languages are matched; Dutch and Traditional Chinese are never chosen
-		// here, and any other system language falls back to English.
+		// Only the listed languages are matched; Dutch is never chosen here, and any other system
+		// language falls back to English.
 		locale = Application.systemLanguage;
 		print(locale);
 		if(IsLocaleIn(SystemLanguage.German)) {
@@ -75,8 +75,10 @@ public class I18N : MonoBehaviour {
 			current = Korean;
 		} else if(IsLocaleIn(SystemLanguage.Japanese)) {
 			current = Japanese;
-		} else if(IsLocaleIn(SystemLanguage.Chinese)) {
+		} else if(IsLocaleIn(SystemLanguage.Chinese, SystemLanguage.ChineseSimplified)) {
 			current = ChineseSimplified;
+		} else if(IsLocaleIn(SystemLanguage.ChineseTraditional)) {
+			current = ChineseTraditional;
 		} else if(IsLocaleIn(SystemLanguage.Russian)) {
 			current = Russian;
 		} else if(IsLocaleIn(SystemLanguage.Turkish)) {

@@ -46,7 +46,7 @@ public class IngameMenuToggle : MonoBehaviour, IPointerDownHandler {
 			if(mp.x <= borderX || mp.y <= 11) {
 				if(!GameManager.won && !settingsMenuOn) {
 					menuOpen = false;
-					transform.DOScale(1, 0.3f).SetEase(Ease.OutSine).SetDelay(0.3f);
+					toScaleOrSelf.DOScale(baseScale, 0.3f).SetEase(Ease.OutSine).SetDelay(0.3f);
 					Eventz.OnToggleIngameMenu.Emit();
 				}
 			}

@@ -62,6 +62,7 @@ public class ScrollableMenu : MonoBehaviour {
 			initialMousePos = Camera.main.ScreenToViewportPoint(Input.mousePosition);
 			previousTimestamp = Time.realtimeSinceStartup;
 			previousMousePos = initialMousePos;
+			scrollingVelocity = 0f;
 		}
 
 		if(isScrolling) {

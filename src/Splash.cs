@@ -57,7 +57,7 @@ public class Splash : MonoBehaviour
         {
             float w = line.startWidth;
             line.startWidth = line.startWidth * 5;
-            line.endWidth = line.startWidth * 5;
+            line.endWidth = line.startWidth;
             DOTween.To(() => line.startWidth, np => { line.startWidth = np; line.endWidth = np; }, w, duration).SetEase(Ease.Linear);
         }
         else if (getThinner)

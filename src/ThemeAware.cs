@@ -19,9 +19,8 @@ public class ThemeAware : MonoBehaviour
     {
         Sprite sprt = ThemeManager.theme.GetSprite(sprite);
 
-        // Only the key string is checked, so an unknown key still assigns a null sprite in the
-        // else branch.
-        if (sprite == null){
+        // A missing or unknown key gives no sprite, and the renderer or image is hidden.
+        if (sprt == null){
             if (rndr){
                 rndr.enabled = false;
             }

@@ -9,9 +9,9 @@ public class ViewportPosition : MonoBehaviour
 
     void Start()
     {
-        var original_z = transform.position.z;
-        // x and y are viewport coordinates from 0 to 1. The original z is restored afterwards.
+        var original = transform.position;
+        // x and y are viewport coordinates from 0 to 1. An axis not used and z keep their values.
         transform.position = Camera.main.ViewportToWorldPoint(new Vector3(x, y, 0));
-        transform.position = new Vector3(transform.position.x, transform.position.y, original_z);
+        transform.position = new Vector3(useX ? transform.position.x : original.x, useY ? transform.position.y : original.y, original.z);
     }
 }

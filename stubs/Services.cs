@@ -53,7 +53,7 @@ namespace UnityEngine {
 		}
 	}
 
-	public enum SystemLanguage { Chinese, Dutch, English, French, German, Italian, Japanese, Korean, Portuguese, Russian, Spanish, Turkish, Unknown }
+	public enum SystemLanguage { Chinese, ChineseSimplified, ChineseTraditional, Dutch, English, French, German, Italian, Japanese, Korean, Portuguese, Russian, Spanish, Turkish, Unknown }
 
 	public static class Application {
 		public static int targetFrameRate;
@@ -71,7 +71,8 @@ namespace UnityEngine {
 		public static SystemLanguage systemLanguage {
 			get {
 				switch (CultureInfo.CurrentUICulture.TwoLetterISOLanguageName) {
-					case "zh": return SystemLanguage.Chinese;
+					case "zh": return CultureInfo.CurrentUICulture.Name is "zh-TW" or "zh-HK" or "zh-MO" || CultureInfo.CurrentUICulture.Name.Contains("Hant")
+						? SystemLanguage.ChineseTraditional : SystemLanguage.ChineseSimplified;
 					case "nl": return SystemLanguage.Dutch;
 					case "fr": return SystemLanguage.French;
 					case "de": return SystemLanguage.German;

@@ -8,15 +8,18 @@ using Xunit;
 
 /// <summary>The main-menu jobs and those that run throughout, through the host's scenes.</summary>
 public class MenuTests {
-	[Fact]
-	public void StartLoadsStorageStringsInTheSystemLanguageAndThemeThenRevealsTheMenu() {
+	[Theory]
+	[InlineData("de-DE", "Spielen")]
+	[InlineData("zh-CN", "开始")]
+	[InlineData("zh-TW", "開始")]
+	public void StartLoadsStorageStringsInTheSystemLanguageAndThemeThenRevealsTheMenu(string language, string play) {
 		CultureInfo culture = CultureInfo.CurrentUICulture;
-		CultureInfo.CurrentUICulture = new CultureInfo("de-DE");
+		CultureInfo.CurrentUICulture = new CultureInfo(language);
 		try {
 			Play.Start(Play.Returning());
 			Assert.DoesNotContain("Levels:", Play.Run("wait 1"));
 			string menu = Play.Run("wait 4");
-			Assert.Contains("Levels: Spielen", menu);
+			Assert.Contains("Levels: " + play, menu);
 			Assert.True(MainMenuManager.storageFinishedLoading);
 			Assert.Equal(new Color(0.12f, 0.12f, 0.16f).r, Camera.main.backgroundColor.r);
 			Assert.False(Play.Saved.score.firstTime);
